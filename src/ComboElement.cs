@@ -1,0 +1,13 @@
+using TMPro;
+using UnityEngine;
+
+
+public class ComboElement : MonoBehaviour
+{
+    public TextMeshProUGUI ComboText;
+
+    public void SetText(string text)
+    {
+        ComboText.text = text;
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using Firebase;
+using Firebase.Analytics;
+
+public class FirebaseManager : AbstractManager
+{
+    public override void OnInit() { }
+
+    DependencyStatus dependencyStatus = DependencyStatus.UnavailableOther;
+
+    void Start()
+    {
+        FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
+        {
+            dependencyStatus = task.Result;
+            if (dependencyStatus == DependencyStatus.Available)
+                InitFarebase();
+            else
+                print("Error Init FireBase");
+        });
+    }
+
+    void InitFarebase()
+    {
+        FirebaseAnalytics.SetAnalyticsCollectionEnabled(true);
+    }
+}

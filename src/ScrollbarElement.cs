@@ -1,0 +1,4 @@
+public class ScrollbarElement
+{
+    public SkinElement Element;
+}

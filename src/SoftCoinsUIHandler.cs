@@ -1,0 +1,18 @@
+/*
+ * Copies the soft coin balance into a text label each time the balance changes.
+ */
+using TMPro;
+using UnityEngine;
+
+public class SoftCoinsUIHandler : MonoBehaviour
+{
+    public TextMeshProUGUI valueText;
+
+    void Start()
+    {
+        BaseSingltone<SoftCoinsVariable>.Instance.React.OnChange += (value) =>
+        {
+            valueText.text = value.ToString();
+        };
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class SoftCoinsVariable: BaseSingltone<SoftCoinsVariable>, IVariable<int>
+{
+    public string Name 
+    {
+        get 
+        {
+            return "SoftCoins";
+        }
+    }
+    public int Value 
+    {
+        get 
+        {
+            return SaveSystem.Get<int>(this.Name);;
+        }
+        set  
+        {
+            int newValue = value;
+            if (newValue < 0) newValue = 0;
+            SaveSystem.Set<int>(this.Name, newValue);
+            React.Value = newValue;
+        }
+    }
+    public ReactProperty<int> React { get; set; }
+
+    public SoftCoinsVariable()
+    {
+        React = new ReactProperty<int>();
+        React.Value = Value;
+    }
+}
