@@ -7,12 +7,9 @@
  * to the analytics manager. Update watches for player input and tries one interstitial after each
  * idle period.
  */
-using Analytic;
-using Manager.Window;
 using UnityEngine;
 using System;
 using System.Collections;
-using MelvaNor.Singltone;
 using System.Collections.Generic;
 
 public class AdController : AbstractManager

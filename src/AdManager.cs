@@ -8,7 +8,6 @@
  */
 using System;
 using System.Collections.Generic;
-using MelvaNor.Singltone;
 using ru.melvanor.change_dispathcher;
 using ru.melvanor.utils;
 using SimpleJSON;

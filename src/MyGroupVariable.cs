@@ -25,12 +25,12 @@ public class MyGroupVariable: BaseSingltone<MyGroupVariable>, IVariable<int>
 
     public MyGroupVariable()
     {
+        React = new ReactProperty<int>();
         if (Value == 0) 
         {
             int group = Tools.GetGroup(4) + 1;
             Value = group;
         }
-        React = new ReactProperty<int>();
         React.Value = Value;
     }
 }

@@ -7,7 +7,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
-using UnityEngine.U2D;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 

@@ -1,0 +1,5 @@
+public enum DeathReason
+{
+    LASER,
+    FALL
+}

@@ -1,0 +1,4 @@
+public interface IRandom
+{
+    float ReturnChance { get; }
+}

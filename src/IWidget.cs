@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IWidget
+{
+    GameObject gameObject { get; }
+
+    void SetParam(ParamsSignal param);
+}

@@ -1,0 +1,11 @@
+public enum ItemTypeGenerator
+{
+    Empty,
+    Ground,
+    Cristal,
+    Trap,
+    Bomb,
+    Life,
+    Time,
+    Star
+}

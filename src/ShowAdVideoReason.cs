@@ -1,0 +1,6 @@
+public enum ShowAdVideoReason
+{
+    AFTER_RUN,
+    BEFORE_RUN,
+    IDLE
+}
