@@ -190,6 +190,8 @@ namespace EngineStandIn
                         break;
                 }
             }
+            if (parts.Count == 1 && go.transform.childCount == 0 && go.GetComponents<Component>().Length == 1)
+                return;
             sb.Append(' ', depth * 2).AppendLine(string.Join(" ", parts));
             foreach (var child in go.transform.children.ToList())
             {

@@ -78,6 +78,8 @@ namespace EngineStandIn
                 return null;
             if (value is UnityEngine.Object o)
                 return map.TryGetValue(o, out var mapped) ? mapped : o;
+            if (value is UnityEngine.Events.UnityEventBase unityEvent)
+                return unityEvent.CopyWithListeners();
             var type = value.GetType();
             if (type.IsValueType || value is string || depth > 7)
                 return value;

@@ -17,6 +17,14 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => listeners.Clear();
 
+        /// <summary>A copy for Instantiate: the listeners wired before the copy stay, as persistent ones do.</summary>
+        internal UnityEventBase CopyWithListeners()
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType());
+            copy.listeners.AddRange(listeners);
+            return copy;
+        }
+
         protected void InvokeAll(params object[] args)
         {
             foreach (var listener in listeners.ToArray())
