@@ -3,7 +3,8 @@
  * UpdateInfo rebuilds every visual from that skin, the coin balances and the current-skin id.
  * UpdatePosition sets the animator pose from the scroll position. While enabled, each cell listens
  * for current-skin changes, so selecting a skin in one cell redraws all active cells. A tap runs
- * BuyOrSelectSkin, which buys the skin if needed, equips it once owned and then redraws.
+ * BuyOrSelectSkin, which scrolls the bar to the cell, buys the skin if needed, equips it once owned
+ * and then redraws.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -205,6 +206,7 @@ public class ScrollbarViewCell : FancyScrollViewCell<ScrollbarElement, Scrollbar
     {
         // Tapping the current skin does nothing.
         if (skin.isSelected == true) return;
+        context.OnPressedCell(this);
 
         bool isBuy = false;
         if(!BaseSingltone<CheatVariable>.Instance.Value)
