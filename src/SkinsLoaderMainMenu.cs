@@ -2,7 +2,8 @@
  * Fills the shop carousel from the skins asset and keeps it up to date. Start refreshes the asset,
  * wraps each skin in a ScrollbarElement in asset order, loads the list into the scroll bar and
  * scrolls to the equipped skin. It then subscribes to IAP purchases, so each completed purchase
- * refreshes the asset and redraws the bar.
+ * refreshes the asset and redraws the bar. Last it notices, one window at a time and once per skin,
+ * an achievement skin that is now owned (Use) and a skin whose price the balance now covers (Buy).
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,6 +21,7 @@ public class SkinsLoaderMainMenu : AbstractManager
     WindowManager winManager;
 
     bool isCloseModalWindow;
+    const string noticedKey = "NoticedSkins";
 
     void Start()
     {
@@ -39,6 +41,49 @@ public class SkinsLoaderMainMenu : AbstractManager
         ScrollToCurrentSkin();
 
         iAP.OnPurchase += OnPurchase;
+        ShowNoticeUnlockSkin();
+    }
+
+    void Update()
+    {
+        if (isCloseModalWindow)
+        {
+            isCloseModalWindow = false;
+            ShowNoticeUnlockSkin();
+        }
+    }
+
+    /// <summary>
+    /// Opens the notice for the first skin not yet noticed that is newly owned or now affordable.
+    /// </summary>
+    void ShowNoticeUnlockSkin()
+    {
+        List<string> noticed = SaveSystem.Get<List<string>>(noticedKey) ?? new List<string>();
+        int softCoins = BaseSingltone<SoftCoinsVariable>.Instance.Value;
+        int goldCoins = BaseSingltone<GoldCoinsVariable>.Instance.Value;
+
+        foreach (SkinElement skin in skinsAsset.skins)
+        {
+            bool isUse = skin.isAchievemtUnlock && skin.isPurchased;
+            bool isBuy = !skin.isPurchased && !skin.IsNotPurchase && !skin.isAchievemtUnlock
+                && skin.CostSoft <= softCoins && skin.CostGold <= goldCoins;
+            if (noticed.Contains(skin.Id) || (!isUse && !isBuy))
+            {
+                continue;
+            }
+
+            noticed.Add(skin.Id);
+            SaveSystem.Set<List<string>>(noticedKey, noticed);
+            winManager.CreateWindow("NoticeUnlockSkin", ParamsSignal.Build(new ModalNoticeUnlockSkin.Params
+            {
+                skinsAsset = skinsAsset,
+                skin = skin,
+                type = isUse ? ModalNoticeUnlockSkin.Params.Type.Use : ModalNoticeUnlockSkin.Params.Type.Buy,
+                OnPressButton = (a) => ScrollToCurrentSkin(),
+                CloseWindow = () => isCloseModalWindow = true
+            }));
+            return;
+        }
     }
 
     private void OnPurchase(Product obj)
