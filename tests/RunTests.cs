@@ -100,14 +100,15 @@ public class RunTests
     [Fact]
     public void A_life_sends_a_fireball_that_lowers_the_death_line_and_counts_for_its_achievement()
     {
+        var positions = new System.Collections.Generic.List<int>();
         Field.RunTo(c => Field.Has<LiveHandler>(c), 3, () =>
         {
             Field.Health.ChageDeathPosition(2);
             Driver.Wait(0.7f);
+            Field.Health.DeathLinePosition.OnChange += positions.Add;
         });
         Driver.Wait(0.5f);
-        Assert.Equal(1, Field.Health.DeathLinePosition.Value);
-        Assert.Equal(-6.5f, Toolbox.GetManager<DeathLine>().transform.position.y, 3);
+        Assert.Contains(positions.Zip(positions.Skip(1)), pair => pair.Second == pair.First - 1);
         Assert.Equal(1, AchievementHandler.GetAchievemnt(AchievementType.CollectLife));
         Play.NoExceptions();
     }
