@@ -50,11 +50,13 @@ public class RunTests
     [Fact]
     public void A_crystal_adds_to_the_score_the_coins_and_the_combo_shown_from_x4()
     {
-        Field.RunTo(Field.Has<CristalHandler>);
+        var cell = Field.RunTo(Field.Has<CristalHandler>);
         Assert.Equal(1, Field.Score.Score.Value);
         Assert.Equal(1, BaseSingltone<SoftCoinsVariable>.Instance.Value);
         Assert.Equal(1, Field.Score.Combo.Value);
         Assert.Equal("1", Play.Find<TMPro.TextMeshProUGUI>("Score").text);
+        Driver.Wait(0.5f);
+        Assert.True(cell.CellObject == null);
 
         Field.Score.Combo.Value = 4;
         Assert.Equal("<size=90>x4</size> Combo!", Play.Find<ComboElement>("Combo").ComboText.text);

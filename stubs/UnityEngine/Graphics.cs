@@ -121,6 +121,7 @@ namespace UnityEngine
         public void Stop() => playStarted = -1;
     }
 
+    [System.Serializable]
     public class AnimationEvent
     {
         public string functionName;
