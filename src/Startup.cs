@@ -48,7 +48,7 @@ public static class Startup
         };
 
         var loc = go.AddComponent<LOC>();
-        SetField(loc, "localisationFiles", new[] { new LocalisationFile { language = SystemLanguage.English, fileName = "en" } });
+        SetField(loc, "localisationFiles", new[] { new LocalisationFile { language = SystemLanguage.English, fileName = "en" }, new LocalisationFile { language = SystemLanguage.Russian, fileName = "ru" } });
         SetField(loc, "defaultFileName", "en");
 
         go.AddComponent<FirstSetup>();
