@@ -89,13 +89,16 @@ static class Field
                     found = cell;
                     return path;
                 }
-                if (cell.CellObject == null || cell.CellObject is CristalHandler)
+                if (Plain(cell))
                     queue.Enqueue(next);
             }
         }
         found = null;
         return null;
     }
+
+    /// <summary>A ground or crystal cell: stepping on it changes nothing but the score.</summary>
+    public static bool Plain(CellHandler cell) => cell != null && (cell.CellObject == null || cell.CellObject is CristalHandler);
 
     public static bool Has<T>(CellHandler cell) where T : AbstractCell => cell.CellObject is T;
 }

@@ -17,8 +17,7 @@ public class GameOverTests
     [Fact]
     public void Levels_follow_the_distance_with_the_bar_the_banner_the_background_and_the_tiles()
     {
-        Field.StartRunWhere(() => Field.Generator.GetCell(2, 1).CellObject == null
-                                  && Field.Generator.GetCell(2, 2)?.CellObject == null && Field.Generator.GetCell(2, 2) != null, 3);
+        Field.StartRunWhere(() => Field.Plain(Field.Generator.GetCell(2, 1)) && Field.Plain(Field.Generator.GetCell(2, 2)), 3);
         Field.Step(KeyCode.UpArrow);
         Assert.Equal(0.05f, Play.Find<UnityEngine.UI.Image>("LevelBar/Progress").fillAmount, 3);
         Assert.Null(Driver.Find("LevelUp"));
