@@ -144,10 +144,12 @@ public class GameOverTests
         Assert.Equal("MainMenu", Runtime.ActiveScene);
         Assert.DoesNotContain("Interstitial_video_start", AppMetrica.Events);
 
-        Driver.Click("Play");
-        Driver.Wait(1);
+        Field.StartRunWhere(() => Field.Plain(Field.Generator.GetCell(2, 1)) && Field.Plain(Field.Generator.GetCell(2, 2)), 3);
         Field.Step(KeyCode.UpArrow);
-        Driver.Wait(7);
+        Field.Step(KeyCode.UpArrow);
+        for (int i = 0; i < 30 && Driver.Find("Exit") == null; i++)
+            Driver.Wait(0.5f);
+        Assert.True(Time.time - Field.Level.StartTimeLevel > 6);
         Driver.Click("Exit");
         Driver.Frames(2);
         Assert.Equal("MainMenu", Runtime.ActiveScene);

@@ -126,8 +126,11 @@ public class RunTests
     [Fact]
     public void A_bomb_destroys_every_crystal_on_the_field()
     {
-        Field.RunTo(c => Field.Has<BombHandler>(c), 3);
-        Assert.All(Field.Generator.GetCellObjects<CristalHandler>(x => x as CristalHandler != null), x => Assert.True(x.isDestroy));
+        System.Collections.Generic.List<CristalHandler> cristals = null;
+        Field.RunTo(c => Field.Has<BombHandler>(c), 3,
+            () => cristals = Field.Generator.GetCellObjects<CristalHandler>(x => x as CristalHandler != null));
+        Assert.NotEmpty(cristals);
+        Assert.All(cristals, x => Assert.True(x.isDestroy));
         Assert.Equal(1, AchievementHandler.GetAchievemnt(AchievementType.CollectBomb));
         Play.NoExceptions();
     }
