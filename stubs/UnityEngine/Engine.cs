@@ -20,7 +20,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount => Runtime.FrameCount;
 
         internal static void Advance()
         {
@@ -152,14 +151,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             values[key] = value;
-            Save();
-        }
-
-        public static bool HasKey(string key) => values.ContainsKey(key);
-
-        public static void DeleteAll()
-        {
-            values.Clear();
             Save();
         }
 

@@ -204,8 +204,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
 
-        public void StopAllCoroutines() => Runtime.StopCoroutines(this);
-
         public void Invoke(string methodName, float time) => Runtime.Invoke(this, methodName, time);
 
         public static void print(object message) => Debug.Log(message);
