@@ -83,13 +83,6 @@ public static class Startup
         return go;
     }
 
-    public static GameObject New(string name, Transform parent, Vector3 localPosition)
-    {
-        var go = New(name, parent);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
     /// <summary>
     /// A blank placeholder sprite that carries a name.
     /// </summary>
