@@ -13,8 +13,13 @@ namespace EngineStandIn
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        static readonly Dictionary<Type, List<FieldInfo>> fieldsByType = new Dictionary<Type, List<FieldInfo>>();
+
+        static List<FieldInfo> SerializedFields(Type type)
         {
+            if (fieldsByType.TryGetValue(type, out var cached))
+                return cached;
+            var fields = new List<FieldInfo>();
             for (var t = type; t != null && t != typeof(object) && t != typeof(UnityEngine.Object); t = t.BaseType)
             {
                 foreach (var f in t.GetFields(Fields))
@@ -22,9 +27,11 @@ namespace EngineStandIn
                     if (f.IsInitOnly || f.IsLiteral || f.GetCustomAttribute<NonSerializedAttribute>() != null)
                         continue;
                     if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && IsSerializedType(f.FieldType))
-                        yield return f;
+                        fields.Add(f);
                 }
             }
+            fieldsByType[type] = fields;
+            return fields;
         }
 
         static bool IsSerializableClass(Type type) =>
