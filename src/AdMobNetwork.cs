@@ -108,7 +108,7 @@ public class AdMobNetwork : IAdNetwork
 
     private string GetAdId(AdType type, string title = null)
     {
-        if (title != null)
+        if (title != null && adTitlesByType.ContainsKey(type))
         {
             var titleToId = adTitlesByType[type];
             if (titleToId.ContainsKey(title))
@@ -116,7 +116,7 @@ public class AdMobNetwork : IAdNetwork
                 return titleToId[title];
             }
         }
-        return defaultAdByType[type];
+        return defaultAdByType.ContainsKey(type) ? defaultAdByType[type] : null;
     }
 
     private void sendChange(AdType adType, string adId, AdChangeType changeType)

@@ -117,7 +117,7 @@ public class AnalyticManager : AbstractManager
 
         generalCount += 1;
 
-        if ((int)(currentDay - lastDay).TotalDays == 0)
+        if (currentDay.Date == lastDay.Date)
             daily_count = SaveSystem.Get<int>(prefix + "DailyCount") + 1;
         else
             daily_count = 1;

@@ -150,8 +150,8 @@ public class AnalyticSender
         tmpDict.Add("can_revival", can_revival ? 1 : 0);
         tmpDict.Add("level", level);
 
-        float points10 = Mathf.Round(points / 10) * 10;
-        float points30 = Mathf.Round(points / 10) * 10;
+        float points10 = Mathf.Round(points / 10f) * 10;
+        float points30 = Mathf.Round(points / 30f) * 30;
         tmpDict.Add("point10", points10);
         tmpDict.Add("point30", points30);
         SendMessage(AnalyticEventType.FIRST_GAME_OVER, tmpDict);
@@ -169,8 +169,8 @@ public class AnalyticSender
         tmpDict.Add("can_revival", can_revival ? 1 : 0);
         tmpDict.Add("level", level);
 
-        float points10 = Mathf.Round(points / 10) * 10;
-        float points30 = Mathf.Round(points / 10) * 10;
+        float points10 = Mathf.Round(points / 10f) * 10;
+        float points30 = Mathf.Round(points / 30f) * 30;
         tmpDict.Add("point10", points10);
         tmpDict.Add("point30", points30);
         SendMessage(AnalyticEventType.GAME_OVER, tmpDict);
@@ -189,8 +189,8 @@ public class AnalyticSender
         tmpDict.Add("level", level);
         tmpDict.Add("session_duration_sec", session_duration_sec);
 
-        float points10 = Mathf.Round(points / 10) * 10;
-        float points30 = Mathf.Round(points / 10) * 10;
+        float points10 = Mathf.Round(points / 10f) * 10;
+        float points30 = Mathf.Round(points / 30f) * 30;
         tmpDict.Add("point10", points10);
         tmpDict.Add("point30", points30);
         SendMessage(AnalyticEventType.GAME_OVER_ACTION, tmpDict);
@@ -206,8 +206,8 @@ public class AnalyticSender
         tmpDict.Add("play_num_general", play_num_general);
         tmpDict.Add("level", level);
 
-        float points10 = Mathf.Round(points / 10) * 10;
-        float points30 = Mathf.Round(points / 10) * 10;
+        float points10 = Mathf.Round(points / 10f) * 10;
+        float points30 = Mathf.Round(points / 30f) * 30;
         tmpDict.Add("point10", points10);
         tmpDict.Add("point30", points30);
         SendMessage(AnalyticEventType.CLICK_REVIVAL, tmpDict);
@@ -304,6 +304,7 @@ public class AnalyticSender
     {
         tmpDict.Clear();
         tmpDict.Add("errorMessage", errorMessage);
+        tmpDict.Add("network_id", network_id);
         SendMessage(AnalyticEventType.ERROR_AD, tmpDict);
     }
 

@@ -21,7 +21,7 @@ public class HealthUIHandler : MonoBehaviour
     void SetLiveBar(int value)
     {
         elements.ForEach(x => x.SetEnable(false));
-        for (int i = 0; i < value; i++)
+        for (int i = 0; i < value && i < elements.Count; i++)
         {
             elements[i].SetEnable(true);
         }

@@ -72,7 +72,7 @@ public class LOC : MonoBehaviour
         }
         else
         {
-            Debug.Log(string.Format("Localizatoin for " + phrase + " not found in " + instance.currentLocalKey));
+            Debug.Log(string.Format("Localizatoin for {0} not found in {1}", phrase, instance.currentLocalKey));
             return phrase;
         }
 

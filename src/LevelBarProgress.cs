@@ -28,7 +28,7 @@ public class LevelBarProgress : MonoBehaviour
             }
             else
             {
-                nextLevelInt.text = (level.NumLevel).ToString();
+                nextLevelInt.text = (level.NumLevel + 1).ToString();
             }
         }
     }

@@ -74,6 +74,7 @@ public class PolicyController : MonoBehaviour
 
         switch (Application.systemLanguage)
         {
+            case SystemLanguage.Bulgarian:
             case SystemLanguage.Czech:
             case SystemLanguage.Danish:
             case SystemLanguage.Dutch:
@@ -81,7 +82,9 @@ public class PolicyController : MonoBehaviour
             case SystemLanguage.Estonian:
             case SystemLanguage.Finnish:
             case SystemLanguage.French:
+            case SystemLanguage.German:
             case SystemLanguage.Greek:
+            case SystemLanguage.Hungarian:
             case SystemLanguage.Icelandic:
             case SystemLanguage.Italian:
             case SystemLanguage.Latvian:
@@ -89,6 +92,10 @@ public class PolicyController : MonoBehaviour
             case SystemLanguage.Norwegian:
             case SystemLanguage.Polish:
             case SystemLanguage.Portuguese:
+            case SystemLanguage.Romanian:
+            case SystemLanguage.Slovak:
+            case SystemLanguage.Slovenian:
+            case SystemLanguage.Spanish:
             case SystemLanguage.Swedish:
                 result = true;
             break;

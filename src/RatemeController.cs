@@ -67,7 +67,7 @@ public class RatemeController : MonoBehaviour
 
     void OpenStore()
     {
-        string url = urlToAndroidMarket;
+        string url = Application.platform == RuntimePlatform.IPhonePlayer ? urlToIosMarket : urlToAndroidMarket;
         analytic.sender.RateMe("yes", reason);
         Application.OpenURL(url);
     }

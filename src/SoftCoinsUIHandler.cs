@@ -10,9 +10,16 @@ public class SoftCoinsUIHandler : MonoBehaviour
 
     void Start()
     {
-        BaseSingltone<SoftCoinsVariable>.Instance.React.OnChange += (value) =>
-        {
-            valueText.text = value.ToString();
-        };
+        BaseSingltone<SoftCoinsVariable>.Instance.React.OnChange += OnValueChange;
+    }
+
+    void OnDestroy()
+    {
+        BaseSingltone<SoftCoinsVariable>.Instance.React.OnChange -= OnValueChange;
+    }
+
+    void OnValueChange(int value)
+    {
+        valueText.text = value.ToString();
     }
 }

@@ -54,6 +54,7 @@ public class SwypeControl : AbstactControl
 
 
                 OnDelta(h, v);
+                isTouch = false;
 
             }
         }

@@ -7,6 +7,7 @@ public class AutoRewardlVariable : BaseSingltone<AutoRewardlVariable>, IVariable
         get { return SaveSystem.Get<bool>(Name); }
         set {
             SaveSystem.Set<bool>(Name, value);
+            React.Value = value;
         }
     }
 

@@ -48,18 +48,23 @@ public class GameOverTests
     {
         Field.RunTo(Field.Has<CristalHandler>, 3);
         BaseSingltone<RecordVariable>.Instance.Value = 0;
+        Field.Score.Score.Value = 19;
         Fall();
         Assert.Null(Driver.Find("GameOver(Clone)"));
         Driver.Wait(0.5f);
 
-        Assert.Equal("1", Text("GameOver(Clone)/Score").text);
-        Assert.Equal("Best: 1", Text("GameOver(Clone)/Best").text);
+        Assert.Equal("19", Text("GameOver(Clone)/Score").text);
+        Assert.Equal("Best: 19", Text("GameOver(Clone)/Best").text);
         Assert.Equal("Try again", Text("GameOver(Clone)/Title").text);
         Assert.Null(Driver.Find("Revive"));
         Assert.NotNull(Driver.Find("Replay"));
         var analytic = Toolbox.GetManager<AnalyticManager>();
         Assert.Equal((int)(Field.Level.EndTimeLevel - Field.Level.StartTimeLevel), analytic.runDuration);
-        Assert.Contains("game_over", AppMetrica.Events);
+        foreach (var evt in new[] { "game_over", "game_firstover" })
+        {
+            var parameters = AppMetrica.EventParameters[AppMetrica.Events.IndexOf(evt)];
+            Assert.Equal((20f, 30f), ((float)parameters["point10"], (float)parameters["point30"]));
+        }
         Play.NoExceptions();
     }
 

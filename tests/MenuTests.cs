@@ -36,6 +36,25 @@ public class MenuTests
         Assert.Equal(new[] { "open", "game_loaded" }, AppMetrica.Events);
         Assert.Equal(2, Param("open", "launch_count_general"));
         Assert.Equal(2, Param("open", "launch_count_daily"));
+
+        SaveSystem.Set<string>("Analytic_LastDateTime", DateTime.Now.Date.AddSeconds(-1).ToString(CultureInfo.InvariantCulture));
+        Play.Relaunch();
+        Assert.Equal(1, Param("open", "launch_count_daily"));
+        Play.NoExceptions();
+    }
+
+    [Fact]
+    public void The_coin_label_shows_the_balance_and_lets_it_go_when_its_scene_closes()
+    {
+        Play.StartAccepted();
+        var label = Play.Find<TextMeshProUGUI>("Coins/Value");
+        BaseSingltone<SoftCoinsVariable>.Instance.Value = 3;
+        Assert.Equal("3", label.text);
+
+        Driver.Click("Play");
+        Driver.Wait(1);
+        BaseSingltone<SoftCoinsVariable>.Instance.Value = 4;
+        Assert.Equal("3", label.text);
         Play.NoExceptions();
     }
 
@@ -71,6 +90,9 @@ public class MenuTests
         Assert.DoesNotContain("Interstitial_video_start", AppMetrica.Events);
         Play.Relaunch();
         Assert.Null(Driver.Find("Policy(Clone)"));
+
+        Play.Start("de_DE.UTF-8");
+        Assert.NotNull(Driver.Find("Policy(Clone)"));
 
         Play.Start("ru_RU.UTF-8");
         Assert.Null(Driver.Find("Policy(Clone)"));

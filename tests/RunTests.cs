@@ -28,13 +28,22 @@ public class RunTests
     }
 
     [Fact]
-    public void A_swipe_moves_in_groups_1_and_2()
+    public void A_swipe_moves_in_groups_1_and_2_once_while_the_finger_stays_down()
     {
-        Field.StartRun(1);
+        Field.StartRunWhere(() => Field.Plain(Field.Generator.GetCell(2, 1)) && Field.Plain(Field.Generator.GetCell(2, 2)), 1);
         Assert.Null(Driver.Find("Arrows"));
         Driver.Swipe("up");
         Driver.Wait(0.3f);
         Assert.Equal(new Point(2, 1), Field.Player.myPosition);
+
+        var middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        Input.SetMousePosition(middle);
+        Input.SetKey(KeyCode.Mouse0, true);
+        Driver.Frames(1);
+        Input.SetMousePosition(middle + new Vector3(0, 300, 0));
+        Driver.Wait(1);
+        Input.SetKey(KeyCode.Mouse0, false);
+        Assert.Equal(new Point(2, 2), Field.Player.myPosition);
     }
 
     [Fact]
