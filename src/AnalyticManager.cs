@@ -192,7 +192,7 @@ public class AnalyticManager : AbstractManager
 
     public void GameOver(DeathReason death_reason, int run_duration_sec, int points, bool revival, int level)
     {
-        int cristalsAll = BaseSingltone<SoftCoinsAllVariable>.Instance.Value;
+        int cristalsAll = SoftCoinsAllVariable.Instance.Value;
         sender.GameOver(death_reason, run_duration_sec, points, cristalsAll, sessionRunCount, generalRunCount, revival, level);
     }
 

@@ -44,7 +44,7 @@ public class AnalyticSender
             if (!parameters.ContainsKey("session_duration_sec"))
                 parameters.Add("session_duration_sec", sessionTimeSeconds);
             parameters.Add("device_id", SystemInfo.deviceUniqueIdentifier);
-            parameters.Add("group_id", BaseSingltone<MyGroupVariable>.Instance.Value);
+            parameters.Add("group_id", MyGroupVariable.Instance.Value);
             AppMetrica.Instance.ReportEvent(eventType.value, parameters);
         }
 

@@ -46,12 +46,12 @@ public class AppodealNetwork : IAdNetwork, IRewardedVideoAdListener, IInterstiti
             InternalLog("Appodeal JSON parse error " + e.Message);
         }
 
-        BaseSingltone<PolicyVariable>.Instance.React.OnChange += OnPolicy;
+        PolicyVariable.Instance.React.OnChange += OnPolicy;
     }
 
     ~AppodealNetwork()
     {
-        BaseSingltone<PolicyVariable>.Instance.React.OnChange -= OnPolicy;
+        PolicyVariable.Instance.React.OnChange -= OnPolicy;
     }
 
     private void OnPolicy(bool acceptedPolicy)
@@ -86,7 +86,7 @@ public class AppodealNetwork : IAdNetwork, IRewardedVideoAdListener, IInterstiti
 
     public void RequestAndShowBanner(string title = null)
     {
-        if (!BaseSingltone<PolicyVariable>.Instance.Value)
+        if (!PolicyVariable.Instance.Value)
             return;
 
         if (isShowBanner)
@@ -107,7 +107,7 @@ public class AppodealNetwork : IAdNetwork, IRewardedVideoAdListener, IInterstiti
 
     public void ShowBanner(string title = null)
     {
-        if (!BaseSingltone<PolicyVariable>.Instance.Value)
+        if (!PolicyVariable.Instance.Value)
             return;
 
         if (isShowBanner)
@@ -129,7 +129,7 @@ public class AppodealNetwork : IAdNetwork, IRewardedVideoAdListener, IInterstiti
     // ==========================Rewarded================================
     public void RequestRewardedVideo(string title = null)
     {
-        if (BaseSingltone<PolicyVariable>.Instance.Value)
+        if (PolicyVariable.Instance.Value)
             if (!Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
             {
                 if (!Appodeal.isPrecache(Appodeal.REWARDED_VIDEO))
@@ -142,7 +142,7 @@ public class AppodealNetwork : IAdNetwork, IRewardedVideoAdListener, IInterstiti
     public bool ShowRewardedVideo()
     {
         bool flag = false;
-        if (BaseSingltone<PolicyVariable>.Instance.Value)
+        if (PolicyVariable.Instance.Value)
             if (Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
             {
                 flag = Appodeal.show(Appodeal.REWARDED_VIDEO);
@@ -155,7 +155,7 @@ public class AppodealNetwork : IAdNetwork, IRewardedVideoAdListener, IInterstiti
 
     public void RequestInterstitial(string title = null)
     {
-        if (BaseSingltone<PolicyVariable>.Instance.Value)
+        if (PolicyVariable.Instance.Value)
             if (!Appodeal.isLoaded(Appodeal.INTERSTITIAL))
             {
                 if (!Appodeal.isPrecache(Appodeal.INTERSTITIAL))
@@ -168,7 +168,7 @@ public class AppodealNetwork : IAdNetwork, IRewardedVideoAdListener, IInterstiti
     public bool ShowInterstitial(string title = null)
     {
         bool flag = false;
-        if (BaseSingltone<PolicyVariable>.Instance.Value)
+        if (PolicyVariable.Instance.Value)
             if (Appodeal.isLoaded(Appodeal.INTERSTITIAL))
             {
                 flag = Appodeal.show(Appodeal.INTERSTITIAL);

@@ -24,7 +24,7 @@ public class ArrowControl : AbstactControl
         downBtn.OnUp = () => SetVertical(1);
         downBtn.OnDown = () => SetVertical(-1);
 
-        int value = BaseSingltone<MyGroupVariable>.Instance.Value;
+        int value = MyGroupVariable.Instance.Value;
 
         if (value != 3 && value != 4) {
             this.gameObject.SetActive(false);

@@ -7,13 +7,13 @@ public class CameraShake : AbstractManager
 
     public void ShakeSmall()
     {
-        if (BaseSingltone<VibroVariable>.Instance.Value)
+        if (VibroVariable.Instance.Value)
             StartCoroutine(ShakeCamera(null));
     }
 
     public void ShakeBig()
     {
-        if (BaseSingltone<VibroVariable>.Instance.Value)
+        if (VibroVariable.Instance.Value)
             StartCoroutine(ShakeCamera(() =>
             {
                 StartCoroutine(ShakeCamera(null));

@@ -10,11 +10,11 @@ public class FirstSetup : AbstractManager
             SaveSystem.Set<bool>("FirstSetup", true);
 
                 SkinsAsset.BuySkin("Ball");
-                BaseSingltone<CurrentSkinVariable>.Instance.Value = "Ball";
+                CurrentSkinVariable.Instance.Value = "Ball";
 
                 // Изначально Звук и Вибро включаем
-                BaseSingltone<SoundVariable>.Instance.Value = true;
-                BaseSingltone<VibroVariable>.Instance.Value = true;
+                SoundVariable.Instance.Value = true;
+                VibroVariable.Instance.Value = true;
         }
 
 

@@ -309,7 +309,7 @@ public class PlayerController : AbstractManager
             levelData.EndTimeLevel = Time.time;
             analytic.runDuration = (int)(levelData.EndTimeLevel - levelData.StartTimeLevel);
             analytic.SaveScore(playerScore.Score.Value);
-            BaseSingltone<RecordVariable>.Instance.Value = Mathf.Max(BaseSingltone<RecordVariable>.Instance.Value, playerScore.Score.Value);
+            RecordVariable.Instance.Value = Mathf.Max(RecordVariable.Instance.Value, playerScore.Score.Value);
             analytic.GameOver(playerHealth.lastDamageType, (int)(levelData.EndTimeLevel - levelData.StartTimeLevel), playerScore.Score.Value, levelData.IsRevival.Value, levelData.CurrentLevel.Value.NumLevel);
             analytic.FirstGameOver(playerHealth.lastDamageType, (int)(levelData.EndTimeLevel - levelData.StartTimeLevel), playerScore.Score.Value, levelData.IsRevival.Value, levelData.CurrentLevel.Value.NumLevel);
 

@@ -51,12 +51,12 @@ public class PolicyController : MonoBehaviour
 
     void OnAccept()
     {
-        BaseSingltone<PolicyVariable>.Instance.Value = true;
+        PolicyVariable.Instance.Value = true;
     }
 
     void OnRefuse()
     {
-        BaseSingltone<PolicyVariable>.Instance.Value = false;
+        PolicyVariable.Instance.Value = false;
     }
 
     void OnUrlClick(string id, string text)

@@ -32,7 +32,7 @@ public class ScreenGameOver : AbstractWindow
             scoreText.text = value.ToString();
         };
 
-        BaseSingltone<RecordVariable>.Instance.React.OnChange += (value) => {
+        RecordVariable.Instance.React.OnChange += (value) => {
             scoreRecordText.text = LOC._("Best:") + " " +  value.ToString();
         };
 

@@ -56,14 +56,14 @@ public class ScrollbarViewCell : FancyScrollViewCell<ScrollbarElement, Scrollbar
         analytic = Toolbox.GetManager<AnalyticManager>();
         // OnDisable unsubscribes this, so a disabled cell stops redrawing when the current skin
         // changes.
-        BaseSingltone<CurrentSkinVariable>.Instance.React.OnChange += CurrentSkinUpdate;
+        CurrentSkinVariable.Instance.React.OnChange += CurrentSkinUpdate;
         sound = Toolbox.GetManager<SoundManager>();
     }
 
     private void OnDisable()
     {
         button.onClick.RemoveAllListeners();
-        BaseSingltone<CurrentSkinVariable>.Instance.React.OnChange -= CurrentSkinUpdate;
+        CurrentSkinVariable.Instance.React.OnChange -= CurrentSkinUpdate;
     }
 
     private void CurrentSkinUpdate(string skinId)
@@ -116,7 +116,7 @@ public class ScrollbarViewCell : FancyScrollViewCell<ScrollbarElement, Scrollbar
         btnText.text = skin.CostSoft > 0 ? skin.CostSoft.ToString() : skin.CostGold.ToString();
         achText.gameObject.SetActive(false);
 
-        skin.isSelected = skin.Id == BaseSingltone<CurrentSkinVariable>.Instance.Value;
+        skin.isSelected = skin.Id == CurrentSkinVariable.Instance.Value;
 
         selectedSkinImage.gameObject.SetActive(skin.isSelected);
 
@@ -152,8 +152,8 @@ public class ScrollbarViewCell : FancyScrollViewCell<ScrollbarElement, Scrollbar
             button.gameObject.SetActive(false);
         }
 
-        int softCoins = BaseSingltone<SoftCoinsVariable>.Instance.Value;
-        int goldCoins = BaseSingltone<GoldCoinsVariable>.Instance.Value;
+        int softCoins = SoftCoinsVariable.Instance.Value;
+        int goldCoins = GoldCoinsVariable.Instance.Value;
 
         // Shows the soft icon when there is no gold price and the gold icon when there is one;
         // CostSoft 0 with CostGold 50 picks gold. In any other case the previous sprite is kept.

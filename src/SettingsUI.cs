@@ -26,8 +26,8 @@ public class SettingsUI : MonoBehaviour
         soundBtn.onClick.AddListener(OnSound);
         restorePurchaseBtn.onClick.AddListener(OnRestore);
 
-        BaseSingltone<VibroVariable>.Instance.React.OnChange += OnChageVibro;
-        BaseSingltone<SoundVariable>.Instance.React.OnChange += OnChageSound;
+        VibroVariable.Instance.React.OnChange += OnChageVibro;
+        SoundVariable.Instance.React.OnChange += OnChageSound;
 
         
         restoreAdsBtn.gameObject.SetActive(false);
@@ -69,8 +69,8 @@ public class SettingsUI : MonoBehaviour
 
     void OnDestroy()
     {
-        BaseSingltone<VibroVariable>.Instance.React.OnChange -= OnChageVibro;
-        BaseSingltone<SoundVariable>.Instance.React.OnChange -= OnChageSound;
+        VibroVariable.Instance.React.OnChange -= OnChageVibro;
+        SoundVariable.Instance.React.OnChange -= OnChageSound;
     }
 
     void OnChageVibro(bool value)
@@ -92,12 +92,12 @@ public class SettingsUI : MonoBehaviour
 
     void OnVibro()
     {
-        BaseSingltone<VibroVariable>.Instance.Value = !BaseSingltone<VibroVariable>.Instance.Value;
+        VibroVariable.Instance.Value = !VibroVariable.Instance.Value;
     }
 
     void OnSound()
     {
-        BaseSingltone<SoundVariable>.Instance.Value = !BaseSingltone<SoundVariable>.Instance.Value;
+        SoundVariable.Instance.Value = !SoundVariable.Instance.Value;
     }
 
     void OnRestore()

@@ -24,13 +24,13 @@ public class SkinsAsset : ScriptableObject
             }
 
             skin.isPurchased = purchased.Contains(skin.Id);
-            skin.isSelected = skin.Id == BaseSingltone<CurrentSkinVariable>.Instance.Value;
+            skin.isSelected = skin.Id == CurrentSkinVariable.Instance.Value;
         }
     }
 
     public void SetCurrentSkin(SkinElement skin)
     {
-        BaseSingltone<CurrentSkinVariable>.Instance.Value = skin.Id;
+        CurrentSkinVariable.Instance.Value = skin.Id;
     }
 
     public static void BuySkin(SkinElement skin)

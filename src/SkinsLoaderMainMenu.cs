@@ -59,8 +59,8 @@ public class SkinsLoaderMainMenu : AbstractManager
     void ShowNoticeUnlockSkin()
     {
         List<string> noticed = SaveSystem.Get<List<string>>(noticedKey) ?? new List<string>();
-        int softCoins = BaseSingltone<SoftCoinsVariable>.Instance.Value;
-        int goldCoins = BaseSingltone<GoldCoinsVariable>.Instance.Value;
+        int softCoins = SoftCoinsVariable.Instance.Value;
+        int goldCoins = GoldCoinsVariable.Instance.Value;
 
         foreach (SkinElement skin in skinsAsset.skins)
         {
@@ -110,7 +110,7 @@ public class SkinsLoaderMainMenu : AbstractManager
         for (int i = 0; i < skinsAsset.skins.Count; i++)
         {
             SkinElement item = skinsAsset.skins[i];
-            if (BaseSingltone<CurrentSkinVariable>.Instance.Value == item.Id)
+            if (CurrentSkinVariable.Instance.Value == item.Id)
             {
                 index = i;
                 break;

@@ -10,12 +10,12 @@ public class SoftCoinsUIHandler : MonoBehaviour
 
     void Start()
     {
-        BaseSingltone<SoftCoinsVariable>.Instance.React.OnChange += OnValueChange;
+        SoftCoinsVariable.Instance.React.OnChange += OnValueChange;
     }
 
     void OnDestroy()
     {
-        BaseSingltone<SoftCoinsVariable>.Instance.React.OnChange -= OnValueChange;
+        SoftCoinsVariable.Instance.React.OnChange -= OnValueChange;
     }
 
     void OnValueChange(int value)

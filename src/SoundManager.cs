@@ -31,7 +31,7 @@ public class SoundManager : AbstractManager
     [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     public static void LoadSoundSettings()
     {
-        BaseSingltone<SoundVariable>.Instance.React.OnChange += (v) =>
+        SoundVariable.Instance.React.OnChange += (v) =>
         {
             AudioListener.volume = v ? 1 : 0;
         };

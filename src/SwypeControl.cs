@@ -13,7 +13,7 @@ public class SwypeControl : AbstactControl
 
     void Start() {
         cam = Camera.main;
-        int value = BaseSingltone<MyGroupVariable>.Instance.Value;
+        int value = MyGroupVariable.Instance.Value;
 
         if (value == 3 || value == 4) {
             enabled = false;
