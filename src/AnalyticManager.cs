@@ -109,7 +109,7 @@ public class AnalyticManager : AbstractManager
     void Open()
     {
         int daily_count = 1;
-        int time_from_last_open = (int)0;
+        int time_from_last_open = 0;
         DateTime currentDay = DateTime.Now;
         string temp = SaveSystem.Get<string>(prefix + "LastDateTime");
         DateTime lastDay = string.IsNullOrEmpty(temp) ? currentDay : DateTime.Parse(temp, culture);

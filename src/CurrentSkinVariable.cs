@@ -13,7 +13,7 @@ public class CurrentSkinVariable: BaseSingltone<CurrentSkinVariable>, IVariable<
     {
         get 
         {
-            return SaveSystem.Get<string>(this.Name);;
+            return SaveSystem.Get<string>(this.Name);
         }
         set  
         {

@@ -25,7 +25,7 @@ public class FireBallFX : MonoBehaviour
         {
             Explosion(endPosition);
         }));
-        transform.right = new Vector2(-(endPosition - startPosition).y, (endPosition - startPosition).x); ;
+        transform.right = new Vector2(-(endPosition - startPosition).y, (endPosition - startPosition).x);
     }
 
     void Explosion(Vector3 position)

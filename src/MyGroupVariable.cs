@@ -13,7 +13,7 @@ public class MyGroupVariable: BaseSingltone<MyGroupVariable>, IVariable<int>
     {
         get 
         {
-            return SaveSystem.Get<int>(this.Name);;
+            return SaveSystem.Get<int>(this.Name);
         }
         set  
         {

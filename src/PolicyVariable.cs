@@ -13,7 +13,7 @@ public class PolicyVariable: BaseSingltone<PolicyVariable>, IVariable<bool>
     {
         get 
         {
-            return SaveSystem.Get<bool>(this.Name);;
+            return SaveSystem.Get<bool>(this.Name);
         }
         set  
         {

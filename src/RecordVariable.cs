@@ -13,7 +13,7 @@ public class RecordVariable: BaseSingltone<RecordVariable>, IVariable<int>
     {
         get 
         {
-            return SaveSystem.Get<int>(this.Name);;
+            return SaveSystem.Get<int>(this.Name);
         }
         set  
         {

@@ -13,7 +13,7 @@ public class SoftCoinsAllVariable: BaseSingltone<SoftCoinsAllVariable>, IVariabl
     {
         get 
         {
-            return SaveSystem.Get<int>(this.Name);;
+            return SaveSystem.Get<int>(this.Name);
         }
         set  
         {

@@ -13,7 +13,7 @@ public class SoftCoinsVariable: BaseSingltone<SoftCoinsVariable>, IVariable<int>
     {
         get 
         {
-            return SaveSystem.Get<int>(this.Name);;
+            return SaveSystem.Get<int>(this.Name);
         }
         set  
         {

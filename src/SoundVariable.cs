@@ -13,7 +13,7 @@ public class SoundVariable: BaseSingltone<SoundVariable>, IVariable<bool>
     {
         get 
         {
-            return SaveSystem.Get<bool>(this.Name);;
+            return SaveSystem.Get<bool>(this.Name);
         }
         set  
         {

@@ -13,7 +13,7 @@ public class VibroVariable: BaseSingltone<VibroVariable>, IVariable<bool>
     {
         get 
         {
-            return SaveSystem.Get<bool>(this.Name);;
+            return SaveSystem.Get<bool>(this.Name);
         }
         set  
         {
