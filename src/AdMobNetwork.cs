@@ -334,13 +334,13 @@ public class AdMobNetwork : IAdNetwork
 
     //=====================BANNER====================================
     
-    private Dictionary<string, BannerView> bannerByTitle = new Dictionary<string, BannerView>()      {};
-    private Dictionary<string, bool> isBannerShowedByTitle = new Dictionary<string, bool>()      {};
+    private Dictionary<string, BannerView> bannerById = new Dictionary<string, BannerView>()      {};
+    private Dictionary<string, bool> isBannerShowedById = new Dictionary<string, bool>()      {};
 
 
     private bool GetIsBannerShowedById(string id)
     {
-        return isBannerShowedByTitle.ContainsKey(id);
+        return isBannerShowedById.ContainsKey(id);
     }
 
 
@@ -354,14 +354,14 @@ public class AdMobNetwork : IAdNetwork
         InternalLog("AdmobNetwork.RequestBanner " + adUnitId);
 
         BannerView banner;
-        if (bannerByTitle.ContainsKey(adUnitId))
+        if (bannerById.ContainsKey(adUnitId))
         {
-            banner = bannerByTitle[adUnitId];
+            banner = bannerById[adUnitId];
             ShowBanner(title);
             return;
         }
         banner = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
-        bannerByTitle.Add(adUnitId, banner);
+        bannerById.Add(adUnitId, banner);
 
         banner.OnAdLoaded += OnBannerLoaded;
         banner.OnAdFailedToLoad += OnBannerFailedToLoad;
@@ -380,14 +380,14 @@ public class AdMobNetwork : IAdNetwork
         {
             return;
         }
-        if (bannerByTitle.ContainsKey(adUnitId))
+        if (bannerById.ContainsKey(adUnitId))
         {
-            var banner = bannerByTitle[adUnitId];
+            var banner = bannerById[adUnitId];
             banner.Show();
 
             if (banner.IsLoaded && !GetIsBannerShowedById(adUnitId))
             {
-                isBannerShowedByTitle.Add(adUnitId, true);
+                isBannerShowedById.Add(adUnitId, true);
                 sendChange(AdType.BANNER, adUnitId, AdChangeType.SHOW);
             }
         }
@@ -400,9 +400,9 @@ public class AdMobNetwork : IAdNetwork
         {
             return;
         }
-        if (bannerByTitle.ContainsKey(adUnitId))
+        if (bannerById.ContainsKey(adUnitId))
         {
-            var banner = bannerByTitle[adUnitId];
+            var banner = bannerById[adUnitId];
             banner.Hide();
         }
     }
@@ -417,7 +417,7 @@ public class AdMobNetwork : IAdNetwork
             string adUnitId = banner.getAdUnitId();
             if (!GetIsBannerShowedById(adUnitId))
             {
-                isBannerShowedByTitle.Add(adUnitId, true);
+                isBannerShowedById.Add(adUnitId, true);
             }
             sendChange(AdType.BANNER, adUnitId, AdChangeType.SHOW);
         }

@@ -141,13 +141,13 @@ public class AppodealNetwork : IAdNetwork, IRewardedVideoAdListener, IInterstiti
 
     public bool ShowRewardedVideo()
     {
-        bool flag = false;
+        bool success = false;
         if (PolicyVariable.Instance.Value)
             if (Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
             {
-                flag = Appodeal.show(Appodeal.REWARDED_VIDEO);
+                success = Appodeal.show(Appodeal.REWARDED_VIDEO);
             }
-        return flag;
+        return success;
     }
 
     //_______________________________Interstitial______________________________
@@ -167,14 +167,14 @@ public class AppodealNetwork : IAdNetwork, IRewardedVideoAdListener, IInterstiti
 
     public bool ShowInterstitial(string title = null)
     {
-        bool flag = false;
+        bool success = false;
         if (PolicyVariable.Instance.Value)
             if (Appodeal.isLoaded(Appodeal.INTERSTITIAL))
             {
-                flag = Appodeal.show(Appodeal.INTERSTITIAL);
+                success = Appodeal.show(Appodeal.INTERSTITIAL);
             }
 
-        return flag;
+        return success;
     }
 
 

@@ -64,15 +64,15 @@ public class LevelLogic : MonoBehaviour
 
     private void OnExitGame()
     {
-        bool isNotAds = false;
+        bool isAdShown = false;
         if (Time.time - levelData.StartTimeLevel > 6f)
         {
-            isNotAds = adController.ShowAd(ShowAdVideoReason.BEFORE_RUN);
-            if (isNotAds)
+            isAdShown = adController.ShowAd(ShowAdVideoReason.BEFORE_RUN);
+            if (isAdShown)
                 adController.OnCloseIntertitital += OnCloseAds;
         }
 
-        if (!isNotAds) OnCloseAds();
+        if (!isAdShown) OnCloseAds();
     }
     private void OnCloseAds()
     {
@@ -82,16 +82,16 @@ public class LevelLogic : MonoBehaviour
 
     private void OnRestartLevel()
     {
-        bool isNotAds = false;
+        bool isAdShown = false;
 
         if (Time.time - levelData.StartTimeLevel > adController.adSettings.TrasholdLastRun)
         {
-            isNotAds = adController.ShowAd(ShowAdVideoReason.AFTER_RUN);
-            if (isNotAds)
+            isAdShown = adController.ShowAd(ShowAdVideoReason.AFTER_RUN);
+            if (isAdShown)
                 adController.OnCloseIntertitital += OnCloseRestartAds;
         }
 
-        if (!isNotAds) OnCloseRestartAds();
+        if (!isAdShown) OnCloseRestartAds();
     }
     private void OnCloseRestartAds()
     {

@@ -21,10 +21,10 @@ public static class SaveSystem
     static void Load()
     {
         var str = PlayerPrefs.GetString("Save");
-        var jsonObject = new JsonSerializerSettings();
-        jsonObject.TypeNameHandling = TypeNameHandling.All;
+        var jsonSettings = new JsonSerializerSettings();
+        jsonSettings.TypeNameHandling = TypeNameHandling.All;
 
-        var saveItems = JsonConvert.DeserializeObject<Dictionary<string, SaveSystem.ISaveItem>>(str, jsonObject);
+        var saveItems = JsonConvert.DeserializeObject<Dictionary<string, ISaveItem>>(str, jsonSettings);
         if (saveItems != null)
         {
             items = saveItems;
@@ -38,9 +38,9 @@ public static class SaveSystem
             Init();
         }
 
-        var jsonObject = new JsonSerializerSettings();
-        jsonObject.TypeNameHandling = TypeNameHandling.All;
-        var str = JsonConvert.SerializeObject(items, jsonObject);
+        var jsonSettings = new JsonSerializerSettings();
+        jsonSettings.TypeNameHandling = TypeNameHandling.All;
+        var str = JsonConvert.SerializeObject(items, jsonSettings);
 
         PlayerPrefs.SetString("Save", str);
     }
