@@ -14,13 +14,13 @@ public class FirebaseManager : AbstractManager
         {
             dependencyStatus = task.Result;
             if (dependencyStatus == DependencyStatus.Available)
-                InitFarebase();
+                InitFirebase();
             else
                 print("Error Init FireBase");
         });
     }
 
-    void InitFarebase()
+    void InitFirebase()
     {
         FirebaseAnalytics.SetAnalyticsCollectionEnabled(true);
     }
