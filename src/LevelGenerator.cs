@@ -89,10 +89,10 @@ public class LevelGenerator : AbstractManager
     }
 
     public CellHandler GetCell(int x, int y) {
-        return objectsLines.Select(cell => { return cell; }).SelectMany(cell => { return cell; }).Select(cell => { return cell.GetComponent<CellHandler>(); }).Where(cell => cell != null).Where(cell => cell.position.X == x && cell.position.Y == y).FirstOrDefault();
+        return objectsLines.SelectMany(line => line).Select(cell => cell.GetComponent<CellHandler>()).Where(cell => cell != null).Where(cell => cell.position.X == x && cell.position.Y == y).FirstOrDefault();
     }
     public List<T> GetCellObjects<T>(System.Func<AbstractCell, bool> predicate) where T : AbstractCell {
-        return objectsLines.Select(cell => { return cell; }).SelectMany(cell => { return cell; }).Select(cell => { return cell.GetComponent<CellHandler>(); }).Where(cell => cell != null).Select(cell => cell.CellObject).Where(predicate).Select(obj => obj as T).ToList();
+        return objectsLines.SelectMany(line => line).Select(cell => cell.GetComponent<CellHandler>()).Where(cell => cell != null).Select(cell => cell.CellObject).Where(predicate).Select(obj => obj as T).ToList();
     }
 
     public void SetSlowTime() {
